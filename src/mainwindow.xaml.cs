@@ -699,6 +699,9 @@ namespace taken6
         }
         private void capnhatthongtin_xu(int xu)
         {
+            myxu.InnerText = xu.ToString();
+            sumplay.InnerText = mysumplay.ToString();
+            mydoc.Save("config.xml");
         }
 
         private void khoitaogetdatafromarduinoTimer()
