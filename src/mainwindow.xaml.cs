@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
+using System.Threading;
 using System.Windows.Interop;
 using System.Xml;
 using System.Windows.Controls;
@@ -83,11 +84,12 @@ namespace taken6
         private XmlDocument COMdoc = new XmlDocument();
         private XmlNode comNode;
         private XmlNode comName;
-        private bool sxu = false;
+        private int sxu = 0;
         private bool sstart = false;
 
 
         private int mynumber1, mynumber2, mynumber3, mynumber4;
+        private Random myrandom = new Random();
 
 
         public MainWindow()
@@ -96,8 +98,8 @@ namespace taken6
         }
 
         /// <summary>
-        /// Writes one line to the controller. A closed port or a failed write is dropped without
-        /// notice, so a payout can go unsent with no error shown.
+        /// Writes one line to the controller. A closed port already shows COM? from moPort, and a
+        /// failed write shows it here, so an unsent payout is not hidden.
         /// </summary>
         private void sendata(string dt)
         {
@@ -111,6 +113,7 @@ namespace taken6
             }
             catch
             {
+                tblerr.Text = "COM?";
             }
         }
         /// <summary>
@@ -580,9 +583,8 @@ namespace taken6
 
         private void batdaugame()
         {
-            Random r = new Random();
             // Next(1, 9) yields symbols 1 to 8. Image 0 is kept for the logo shown between rounds.
-            mynumber1 = r.Next(1, 9);
+            mynumber1 = myrandom.Next(1, 9);
             string mang2 = "images/" + mynumber1.ToString() + ".png";
             img1.Source = new BitmapImage(new Uri(@"/" + mang2, UriKind.Relative));
         }
@@ -637,14 +639,13 @@ namespace taken6
         }
         private void loadhinhTimer1(object sender, EventArgs e)
         {
-            // A new Random on each fast tick can reuse the same time-based seed. Pictures 2 and 3
-            // may then repeat between ticks.
-            Random r = new Random();
-            mynumber2 = r.Next(1, 9);
+            // Both spin timers share one Random, so ticks in the same dispatcher pass do not reuse
+            // a time-based seed and repeat the same symbols.
+            mynumber2 = myrandom.Next(1, 9);
             string mang2 = "images/" + mynumber2.ToString() + ".png";
             img2.Source = new BitmapImage(new Uri(@"/" + mang2, UriKind.Relative));
 
-            mynumber3 = r.Next(1, 9);
+            mynumber3 = myrandom.Next(1, 9);
             string mang3 = "images/" + mynumber3.ToString() + ".png";
             img3.Source = new BitmapImage(new Uri(@"/" + mang3, UriKind.Relative));
 
@@ -652,8 +653,7 @@ namespace taken6
         private void loadhinhTimer2(object sender, EventArgs e)
         {
 
-            Random r = new Random();
-            mynumber4 = r.Next(1, 9);
+            mynumber4 = myrandom.Next(1, 9);
             string mang3 = "images/" + mynumber4.ToString() + ".png";
             img4.Source = new BitmapImage(new Uri(@"/" + mang3, UriKind.Relative));
 
@@ -686,16 +686,19 @@ namespace taken6
             }
         }
         /// <summary>
-        /// DataReceived runs on a serial thread. It only sets flags through comunicatetoarduino,
-        /// and the UI timer acts on them, so no UI element is touched from this thread.
+        /// DataReceived runs on a serial thread. It only counts coins and sets the stop flag through
+        /// comunicatetoarduino, and the UI timer acts on them, so no UI element is touched from
+        /// this thread.
         /// </summary>
         private void sp1_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
-            // A read counts only when the whole trimmed chunk is exactly "x" (coin) or "s" (stop).
-            // If several bytes arrive in one read they are not matched.
+            // Each trimmed line of a read counts when it is exactly "x" (coin) or "s" (stop), so
+            // several signals arriving in one read are all matched.
             getdata = sp1.ReadExisting();
-            getdata = getdata.Trim();
-            comunicatetoarduino(getdata);
+            foreach (string t in getdata.Split('\n'))
+            {
+                comunicatetoarduino(t.Trim());
+            }
         }
         private void capnhatthongtin_xu(int xu)
         {
@@ -712,15 +715,15 @@ namespace taken6
             getdatafromarduinoTimer.Start();
         }
         /// <summary>
-        /// Polls the serial flags on the UI thread. A stop request arriving while play is not
-        /// active is discarded, not queued.
+        /// Polls the serial coin count and stop flag on the UI thread, one coin a tick. A stop
+        /// request arriving while play is not active is discarded, not queued.
         /// </summary>
         private void checkdatafromarduino(object sender, EventArgs e)
         {
-            if (sxu == true)
+            if (sxu > 0)
             {
                 my_insert_coin();
-                sxu = false;
+                Interlocked.Decrement(ref sxu);
             }
             if (sstart == true)
             {
@@ -736,7 +739,7 @@ namespace taken6
         {
             if (t == "x")
             {
-                sxu = true;
+                Interlocked.Increment(ref sxu);
             }
             if (t == "s")
             {
