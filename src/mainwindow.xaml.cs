@@ -630,8 +630,7 @@ namespace taken6
 
         private void hienhinhlogo()
         {
-            int mang2 = 0;
-            string k = "images/" + mang2.ToString() + ".png";
+            string k = "images/0.png";
             img1.Source = new BitmapImage(new Uri(@"/" + k, UriKind.Relative));
             img2.Source = new BitmapImage(new Uri(@"/" + k, UriKind.Relative));
             img3.Source = new BitmapImage(new Uri(@"/" + k, UriKind.Relative));
